@@ -1085,12 +1085,6 @@ public enum Language
     Ru
 }
 
-public enum PlayMode
-{
-    Survival,
-    Story
-}
-
 public enum ClockState
 {
     WakeUp,

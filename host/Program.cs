@@ -141,7 +141,7 @@ static class Program
 	static void Print()
 	{
 		List<GameObject> seen = OnScreen().ToList();
-		Console.WriteLine("== " + Player.SceneName + " ==");
+		Console.WriteLine("== " + Player.SceneName + " == " + (Camera.main == null ? "" : Camera.main.transform.position.ToString()));
 		var board = new Dictionary<int, char>();
 		var marks = new Dictionary<int, string>();
 		int row, column;

@@ -345,6 +345,7 @@ static class Scenes
 			banner.Left = Animated(Sprited("Level", banner.transform, -80, 0).gameObject, Clip("BannerLeft", 1.5f));
 			banner.Right = Animated(Make("BannerRight", banner.transform, 80, 0), Clip("BannerRight", 1.5f));
 			banner.text = Add<tk2dTextMesh>(banner.Right.gameObject);
+			starter.NextLevelSurvival = banner;
 		}
 		else
 		{
@@ -355,7 +356,8 @@ static class Scenes
 				int place = (level - 1) % 16;
 				GameObject button = Make("Level_" + level, null, page.x - 270 + place % 4 * 180, page.y + 300 - place / 4 * 200);
 				button.tag = "LevelButton";
-				Add<MeshRenderer>(button).enabled = level != 1;
+				Sprite(button, "Lock");
+				button.GetComponent<MeshRenderer>().enabled = level != 1;
 				var switcher = Add<Switcher>(button);
 				switcher.enabled = false;
 				switcher.Empty = LevelPart("Empty", button, manager, level);

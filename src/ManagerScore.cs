@@ -75,7 +75,10 @@ public class ManagerScore : MonoBehaviour
     {
         // Level points join the saved score only on a win; a loss leaves them out.
         if (t)
+        {
             SaveScore += LevelScore;
+            LevelScore = 0;
+        }
         Rewrite();
     }
 

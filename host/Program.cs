@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	/// <summary>
 	/// Game time let pass after a tap or a key, so what it started can be seen.
@@ -16,10 +16,8 @@ static class Program
 	static int Main()
 	{
 		Console.WriteLine("Commands: tap NAME | cell ROW COL | click X Y | key NAME | wait SECONDS | quit");
-		Scenes.Register();
-		Player.LoadScene("StartScreen");
-		Frames(SettleFrames);
-		Print();
+		Start();
+		Console.Write(Screen());
 		string line;
 		while (!Player.Quitting && (line = Console.ReadLine()) != null)
 		{
@@ -29,9 +27,9 @@ static class Program
 			Console.WriteLine("> " + line);
 			string refused = Execute(line);
 			if (refused != null)
-				Console.WriteLine(refused);
+				Console.WriteLine(refused + Environment.NewLine);
 			else if (!Player.Quitting)
-				Print();
+				Console.Write(Screen());
 		}
 		if (!Player.Quitting)
 			Application.Quit();
@@ -39,7 +37,17 @@ static class Program
 		return 0;
 	}
 
-	static string Execute(string line)
+	public static void Start()
+	{
+		Scenes.Register();
+		Player.LoadScene("StartScreen");
+		Frames(SettleFrames);
+	}
+
+	/// <summary>
+	/// Carries out one command; what can't be done is answered and changes nothing.
+	/// </summary>
+	public static string Execute(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
@@ -138,10 +146,14 @@ static class Program
 		return Math.Abs(r - row) < 0.02 && Math.Abs(c - column) < 0.02 && row >= 0 && row < 12 && column >= 0 && column < 9;
 	}
 
-	static void Print()
+	/// <summary>
+	/// The screen as text, ended by an empty line; sounds and log lines since the last screen.
+	/// </summary>
+	public static string Screen()
 	{
+		var o = new System.IO.StringWriter();
 		List<GameObject> seen = OnScreen().ToList();
-		Console.WriteLine("== " + Player.SceneName + " == " + (Camera.main == null ? "" : Camera.main.transform.position.ToString()));
+		o.WriteLine("== " + Player.SceneName + " == " + (Camera.main == null ? "" : Camera.main.transform.position.ToString()));
 		var board = new Dictionary<int, char>();
 		var marks = new Dictionary<int, string>();
 		int row, column;
@@ -160,7 +172,7 @@ static class Program
 				marks[row * 9 + column] = SelectMarks.Contains(mark.name) ? "[]" : "{}";
 		if (board.Count > 0)
 		{
-			Console.WriteLine("board:");
+			o.WriteLine("board:");
 			for (int r = 0; r <= board.Keys.Max() / 9; r++)
 			{
 				string text = string.Empty;
@@ -172,19 +184,19 @@ static class Program
 						ch = ' ';
 					text += marks.TryGetValue(r * 9 + c, out mark) ? mark[0] + ch.ToString() + mark[1] : " " + ch + " ";
 				}
-				Console.WriteLine(string.Format("{0,3} {1}", r + 1, text.TrimEnd()));
+				o.WriteLine(string.Format("{0,3} {1}", r + 1, text.TrimEnd()));
 			}
 		}
-		Console.WriteLine("drawn:");
+		o.WriteLine("drawn:");
 		foreach (GameObject go in seen)
 		{
 			var renderer = go.GetComponent<MeshRenderer>();
 			if (renderer == null || !renderer.enabled || IsCell(go) || (go.transform.parent != null && IsCell(go.transform.parent.gameObject)) || SelectMarks.Contains(go.name) || HintMarks.Contains(go.name))
 				continue;
-			Console.WriteLine("  " + Path(go) + Describe(go));
+			o.WriteLine("  " + Path(go) + Describe(go));
 		}
 		if (AudioSource.Played.Count > 0)
-			Console.WriteLine("sounds: " + string.Join(", ", AudioSource.Played));
+			o.WriteLine("sounds: " + string.Join(", ", AudioSource.Played));
 		AudioSource.Played.Clear();
 		List<string> lines;
 		lock (Debug.Lines)
@@ -197,9 +209,12 @@ static class Program
 			int same = 1;
 			while (i + same < lines.Count && lines[i + same] == lines[i])
 				same++;
-			Console.WriteLine(lines[i] + (same > 1 ? " (x" + same + ")" : string.Empty));
+			o.WriteLine(lines[i] + (same > 1 ? " (x" + same + ")" : string.Empty));
 			i += same;
 		}
+		// An empty line ends each screen.
+		o.WriteLine();
+		return o.ToString();
 	}
 
 	static string Path(GameObject go)

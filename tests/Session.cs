@@ -17,9 +17,15 @@ public sealed class Session : IDisposable
 	public readonly string Prefs;
 	public string Screen { get; private set; }
 
-	public Session(string prefs = null)
+	/// <summary>
+	/// A new PlayerPrefs file, or the one given; saved lines ("key\ttype\tvalue") are written to
+	/// it first, as an earlier run would have left them.
+	/// </summary>
+	public Session(string prefs = null, string saved = null)
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+		if (saved != null)
+			File.WriteAllText(Prefs, saved);
 		var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Host.exe") + "\"")
 		{
 			UseShellExecute = false,
@@ -92,8 +98,10 @@ public static class Boards
 				inBoard = true;
 				continue;
 			}
-			if (!inBoard || line.StartsWith("drawn:"))
+			if (line.StartsWith("drawn:"))
 				break;
+			if (!inBoard)
+				continue;
 			var row = new List<int>();
 			for (int c = 5; c < line.Length; c += 3)
 				if (line[c] != ' ')

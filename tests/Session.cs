@@ -136,9 +136,18 @@ public static class Boards
 			var next = board.Select(r => r.ToList()).ToList();
 			next[pair[0]][pair[1]] = -1;
 			next[pair[2]][pair[3]] = -1;
-			foreach (int r in new[] { pair[0], pair[2] }.Distinct().OrderByDescending(r => r))
-				if (next[r].All(v => v == -1) && (next[r].Count == 9 || r == next.Count - 1))
-					next.RemoveAt(r);
+			// Rows go as MathCore removes them: a full row of nine, or row 0 whatever its length.
+			Func<int, bool> gone = r => r < next.Count && (next[r].Count == 9 || r == 0) && next[r].All(v => v == -1);
+			if (gone(pair[0]))
+			{
+				next.RemoveAt(pair[0]);
+				if (pair[2] != pair[0] && gone(pair[2] - 1))
+					next.RemoveAt(pair[2] - 1);
+			}
+			else if (pair[2] != pair[0] && gone(pair[2]))
+				next.RemoveAt(pair[2]);
+			if (next.Count == 1 && gone(0))
+				next.RemoveAt(0);
 			List<int[]> rest = Search(next, rewrites, seen);
 			if (rest != null)
 				return new[] { pair }.Concat(rest).ToList();

@@ -246,8 +246,11 @@ static class Scenes
 		audio.StrikeOut = Sound("StrikeOut");
 		audio.DelLine = Sound("DelLine");
 
-		var indicator = Add<Indicator>(Make("Indicator", null, 60, 600));
-		indicator.Segments = Enumerable.Range(1, 7).Select(i => Switch(Make("Segment_" + i, indicator.transform, (i - 1) * 40, 0), "SegmentEmpty", "SegmentFull")).ToArray();
+		if (mode == PlayMode.Story)
+		{
+			var indicator = Add<Indicator>(Make("Indicator", null, 60, 600));
+			indicator.Segments = Enumerable.Range(1, 7).Select(i => Switch(Make("Segment_" + i, indicator.transform, (i - 1) * 40, 0), "SegmentEmpty", "SegmentFull")).ToArray();
+		}
 
 		Add<MathCore>(Make("MathCore"));
 		GameObject prompter = Make("Prompter");
@@ -291,6 +294,7 @@ static class Scenes
 		Sprite(clock.ClockAni.gameObject, "Bell");
 
 		var pen = Add<PanelPen>(Make("PanelPen", null, -250, -460));
+		pen.state = ClockState.UnSleep;
 		pen.PanAni = Animator(Make("PanelPenSprite", pen.transform), Frames("UpSleepIdle", 20, 10), Frames("TimePanWakeUp", 10, 10), Frames("PenSleep", 10, 10));
 		pen.ZzzAni = Animated(Make("Zzz", pen.transform, 40, 40), Clip("Zzz", 1));
 		Sprite(pen.ZzzAni.gameObject, "Zzz");
@@ -304,7 +308,11 @@ static class Scenes
 		paint.text.text = "0";
 		paint.text.Commit();
 
-		Add<ManagerScore>(Add<tk2dTextMesh>(Make("Score", null, -250, 600)).gameObject);
+		// Only the story shows the score; survival keeps its ManagerScore for the points it counts.
+		GameObject score = Make("Score", null, -250, 600);
+		if (mode == PlayMode.Story)
+			Add<tk2dTextMesh>(score);
+		Add<ManagerScore>(score);
 
 		var esc = Add<EscMenu>(Make("EscMenu"));
 		esc.Menu = SpriteButton("MainMenuEsc", esc.transform, 0, 100, manager, "MainMenu").transform;

@@ -166,6 +166,8 @@ public class GraphicsCore : MonoBehaviour {
 			}
 		}
 		GameEnd = false;
+		// A restart or a new level from the pause menu starts unpaused.
+		pause = false;
 	}
 		
 

@@ -198,6 +198,7 @@ public class StoryTests
 			game.Send("cell 5 8", "key Escape", "tap ReloadEsc");
 			Assert.Null(game.Line("EscMenu/MainMenuEsc"));
 			Assert.Equal(LibraryMissions.GetMission(1).BeginMap, game.Board());
+			Assert.Contains("sounds: StrikeOut", game.Send("cell 5 7", "cell 5 8"));
 			game.Send("key Escape", "tap MainMenuEsc");
 			Assert.Contains("(0.0, 2360.0", game.Screen);
 			Assert.NotNull(game.Line("Level_1/Empty"));

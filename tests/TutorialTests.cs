@@ -58,6 +58,7 @@ public class TutorialTests
 				game.Send("tap Pen");
 			Assert.StartsWith("== SurvivalMode ==", game.Screen);
 			Assert.Null(game.Line("Main Camera/AskTrain/Yes"));
+			Assert.Equal(2, Boards.Parse(game.Send("wait 2")).Count);
 		}
 	}
 }

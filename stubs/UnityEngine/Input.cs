@@ -139,11 +139,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string loadedLevelName
-		{
-			get { return Player.SceneName; }
-		}
-
 		/// <summary>
 		/// The scene is replaced at the end of this frame.
 		/// </summary>

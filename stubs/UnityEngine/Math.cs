@@ -15,10 +15,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y) : this(x, y, 0)
-		{
-		}
-
 		public static Vector3 zero
 		{
 			get { return new Vector3(0, 0, 0); }
@@ -101,21 +97,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
-		}
-
-		public static implicit operator Vector3(Vector2 v)
-		{
-			return new Vector3(v.x, v.y, 0);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1})", x, y);
-		}
 	}
 
 	public struct Quaternion
@@ -195,10 +176,6 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
-		}
-
-		public Color(float r, float g, float b) : this(r, g, b, 1)
-		{
 		}
 
 		public static Color white

@@ -53,12 +53,6 @@ namespace UnityEngine
 			return name;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
-			return Instantiate(original, source.transform.position, source.transform.rotation);
-		}
-
 		/// <summary>
 		/// Copies the whole tree under the original's object; references that point inside the tree
 		/// point at the copy's own parts.
@@ -179,10 +173,6 @@ namespace UnityEngine
 		internal bool activeSelf_ = true;
 		internal bool prefab;
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, true)
 		{
@@ -328,12 +318,6 @@ namespace UnityEngine
 			set { gameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>() where T : class
 		{
 			return gameObject.GetComponent<T>();
@@ -400,11 +384,7 @@ namespace UnityEngine
 	{
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
@@ -454,11 +434,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public Transform Find(string childName)
-		{
-			return children.FirstOrDefault(c => c.name == childName);
 		}
 	}
 

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-
 		public static Camera main
 		{
 			get
@@ -52,7 +50,6 @@ namespace UnityEngine
 	{
 		public Transform transform;
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 	}
 
@@ -77,7 +74,6 @@ namespace UnityEngine
 			hit.transform = transform;
 			hit.collider = this;
 			hit.distance = System.Math.Max(0, p.z - size.z / 2 - ray.origin.z);
-			hit.point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + hit.distance);
 			return true;
 		}
 	}

@@ -38,11 +38,6 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
-		public static bool HasScene(string name)
-		{
-			return scenes.ContainsKey(name);
-		}
-
 		public static void LoadScene(string name)
 		{
 			foreach (GameObject go in objects.ToArray())

@@ -104,11 +104,6 @@ public class tk2dSpriteAnimationClip
 		this.fps = fps;
 		this.loop = loop;
 	}
-
-	public float Duration
-	{
-		get { return frames / fps; }
-	}
 }
 
 /// <summary>
@@ -119,11 +114,6 @@ public class tk2dSpriteAnimationState
 	public tk2dSpriteAnimationClip Clip;
 	public bool Playing;
 	float time;
-
-	public int Frame
-	{
-		get { return Clip == null ? 0 : System.Math.Min((int)time, Clip.frames - 1); }
-	}
 
 	public void Play(tk2dSpriteAnimationClip clip, int frame)
 	{

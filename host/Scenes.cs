@@ -451,7 +451,7 @@ static class Scenes
 		strikeSprite.playAutomatically = true;
 		engine.Strike = Prefab(strike).transform;
 		GameObject selected = Make("FrameSelected");
-		Animator(selected, Frames("Select", 10, 10, true)).DefaultClipId = 0;
+		Animator(selected, Frames("Select", 10, 10, true));
 		Sprite(selected, "FrameSelected");
 		engine.FrameSelected = Prefab(selected).transform;
 

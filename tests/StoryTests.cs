@@ -171,8 +171,7 @@ public class StoryTests
 			List<Cuple> path = LibraryMissions.GetMission(1).Hints;
 			Play(game, path[1]);
 			game.Send("tap Hint", "wait 1");
-			List<string> rows = game.Screen.Split('\n').Where(l => l.Contains("{")).ToList();
-			Assert.Equal(2, rows.Sum(l => l.Count(ch => ch == '{')));
+			Assert.Equal(2, game.Screen.Count(ch => ch == '{'));
 		}
 		using (var game = Level(1))
 		{

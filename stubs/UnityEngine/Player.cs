@@ -263,7 +263,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool Step(IEnumerator routine)
+		static bool Step(IEnumerator routine)
 		{
 			try
 			{

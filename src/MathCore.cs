@@ -342,7 +342,7 @@ public class MathCore : MonoBehaviour
 		{
 			if(CheckLineToDelete(cuple.FirstPoint.X, ref MapGame))
 			{
-				history.DeleteLine(cuple.FirstPoint.X, 9 );
+				history.DeleteLine(cuple.FirstPoint.X, MapGame[cuple.FirstPoint.X].Count );
                 MapGame.Remove(MapGame[cuple.FirstPoint.X]);
 				EraseLine(cuple.FirstPoint.X);
                 // When only one row is left it may be short. CheckLineToDelete allows row 0 to be
@@ -559,7 +559,8 @@ public class Prompter : MonoBehaviour
     void BeginGame( MissionHandler handler )
     {
         Moves = 0;
-        BaseHint = handler.Hints;
+        // A copy, so a new path searched during play never overwrites the mission's own hints.
+        BaseHint = new List< Cuple >( handler.Hints );
         Road.Clear();
         Validate = true;
         BackStrikeSecondMassage = false;
@@ -571,11 +572,10 @@ public class Prompter : MonoBehaviour
         Moves++;
         Road.Add( Cuple.Clone( cup ) );
         // The road stays valid only while every step so far matches the stored hint path from its
-        // start. This indexes BaseHint by road length, so BaseHint must be at least as long as
-        // Road.
+        // start; a road longer than the path has left it.
         for ( int i = 0; i < Road.Count; i++ )
         {
-            if ( BaseHint[ i ].Equals( Road[ i ] ) )
+            if ( i < BaseHint.Count && BaseHint[ i ].Equals( Road[ i ] ) )
                 Validate = true;
             else
             {
@@ -600,7 +600,7 @@ public class Prompter : MonoBehaviour
         {
             for (int i = 0; i < Road.Count; i++)
             {
-                if (BaseHint[i].Equals(Road[i]))
+                if (i < BaseHint.Count && BaseHint[i].Equals(Road[i]))
                     Validate = true;
                 else
                 {

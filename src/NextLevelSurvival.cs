@@ -16,11 +16,12 @@ public class NextLevelSurvival : MonoBehaviour
     }
 
     /// <summary>
-    /// Hide deactivates both animations but Show doesn't reactivate them, so Show works only while
-    /// they are still active.
+    /// Show activates both animations again after a Hide.
     /// </summary>
     public void Show(int level)
     {
+        Right.gameObject.SetActive(true);
+        Left.gameObject.SetActive(true);
         Right.Play();
         Left.Play();
         this.text.text = level.ToString();

@@ -70,9 +70,15 @@ public class ScanCore : MonoBehaviour
     /// </summary>
     public void StartGetHintProcess(int DeepScan)
     {
+        // A search still running is stopped first, and a result not yet handed on is dropped, so
+        // only the new worker fills CuplesHints.
         if (t != null)
-            if (t.ThreadState == System.Threading.ThreadState.Stopped)
+            if (t.ThreadState != System.Threading.ThreadState.Stopped)
+            {
                 t.Abort();
+                t.Join();
+            }
+        OK = false;
         DeepScanHint = DeepScan;
         Debug.Log("Глубина " + DeepScanHint);
 
@@ -118,6 +124,8 @@ public class ScanCore : MonoBehaviour
                 // or GameOK after the fields below are reset.
                 while (g.ThreadState == ThreadState.AbortRequested){ }
             }
+        // A level the old worker finished but FixedUpdate has not yet handed on is dropped.
+        GameOK = false;
         g = new Thread(GetGame);
         NewHandler = new MissionHandler();
         NewDeep = minDeep;

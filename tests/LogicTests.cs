@@ -143,8 +143,12 @@ public class LogicTests : IDisposable
 	{
 		TestGameStarter.ModePlay = PlayMode.Surival;
 		var scan = prompter.GetComponent<ScanCore>();
-		scan.SetupAndGetGeme(2, 10, 3, 200, 3);
+		// A level asked for again after the first one is made, before a frame hands it on.
+		scan.SetupAndGetGeme(1, 10, 2, 200, 2);
 		Stopwatch clock = Stopwatch.StartNew();
+		while (!ScanCore.GameOK && clock.Elapsed.TotalSeconds < 60)
+			System.Threading.Thread.Sleep(1);
+		scan.SetupAndGetGeme(2, 10, 3, 200, 3);
 		while (generated == null && clock.Elapsed.TotalSeconds < 60)
 			Player.Frame();
 		Assert.NotNull(generated);
@@ -153,6 +157,32 @@ public class LogicTests : IDisposable
 		Play(generated, new List<Cuple>(generated.Hints));
 		Assert.True(ended == true);
 		Assert.Equal(0, rejected);
+	}
+
+	Cuple Hint()
+	{
+		hinted = null;
+		prompter.SendMessage("GetHint");
+		Stopwatch clock = Stopwatch.StartNew();
+		while (hinted == null && clock.Elapsed.TotalSeconds < 30)
+			Player.Frame();
+		return hinted;
+	}
+
+	[Fact]
+	public void LeavingOrOutrunningThePathSearchesANewOneAndKeepsTheMissionsOwn()
+	{
+		TestGameStarter.ModePlay = PlayMode.Surival;
+		MissionHandler mission = LibraryMissions.GetMission(1);
+		List<Cuple> path = new List<Cuple>(mission.Hints);
+		Begin(mission);
+		Play(mission, path.GetRange(1, 1));
+		Assert.NotNull(Hint());
+		Assert.Equal(path, mission.Hints);
+
+		Begin(new MissionHandler(mission.BeginMap, path.GetRange(0, 5), mission.CountTry));
+		Play(mission, path.GetRange(0, 6));
+		Assert.NotNull(Hint());
 	}
 
 	[Fact]

@@ -70,8 +70,8 @@ public class AddTileComponent : MonoBehaviour
                 int x;
                 int y;
                 GetCoordinateCell(out x, out y);
-                // Only x is checked; y stays -1 if no horizontal collider was hit.
-                if (x != -1)
+                // A cell needs both a vertical and a horizontal collider under the click.
+                if (x != -1 && y != -1)
                 {
                     // Cells are numbered row-major with 9 columns, e.g. column 4 on row 2 gives
                     // 22.

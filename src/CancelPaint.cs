@@ -104,9 +104,9 @@ public class CancelPaint : MonoBehaviour {
 
 	void EarnScore(int Earn){
 		ScoreHave += Earn;
-		// The overflow carries into the next bar. Example with MaxScore 100: 90 + 25 = 115, so one
-		// coin and the bar restarts at 15.
-		if (ScoreHave > MaxScore) {
+		// A full bar gives a coin and the overflow carries into the next bar. Example with MaxScore
+		// 100: 90 + 25 = 115, so one coin and the bar restarts at 15.
+		if (ScoreHave >= MaxScore) {
 			ScoreHave -= MaxScore;
 			ToLerp = Xmin;
 			CountCancel ++;

@@ -35,8 +35,8 @@ public class PenHintEffect : MonoBehaviour
                 timer--;
             }
         }
-        // The first run plays 4 times; after this reset later runs play 3.
-        timer = 3;
+        // Resetting to 4 makes every run play 4 times.
+        timer = 4;
         Star.gameObject.SetActive(false);
     }
 }

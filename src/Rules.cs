@@ -39,7 +39,7 @@ public class Rules : MonoBehaviour {
 		{
 			Application.LoadLevel("StartScreen");
 		}
-		// Slerp by deltaTime*5 eases toward To each frame, so rapid taps just shift the target.
-		ObjectMain.transform.position = Vector3.Slerp(ObjectMain.transform.position, To, Time.deltaTime * 5);
+		// Lerp by deltaTime*5 eases toward To each frame, so rapid taps just shift the target.
+		ObjectMain.transform.position = Vector3.Lerp(ObjectMain.transform.position, To, Time.deltaTime * 5);
 	}
 }

@@ -55,9 +55,9 @@ public class TrainEngine : MonoBehaviour
     private bool ProcedureDeleteLine;
 
 	void Start () {   	
-        // A stored value below zero is replaced by 1000, so a first record needs more than 1000
+        // With no stored value the record is 1000, so a first record needs more than 1000
         // points.
-        TopScore = PlayerPrefs.GetInt("Score");
+        TopScore = PlayerPrefs.GetInt("Score", -1);
 
         if (TopScore < 0)
             TopScore = 1000;
@@ -680,8 +680,8 @@ public class TrainEngine : MonoBehaviour
 
     bool CheckLineToDelete(int Line)
     {
-        // A full row counts only when all of its cells are struck.
-        if (MapGame[Line].Count < 9 && Line != 1)
+        // A full row counts only when all of its cells are struck; a shorter row only as row 0.
+        if (MapGame[Line].Count < 9 && Line != 0)
             return false;
 
         for (int k = 0; k < MapGame[Line].Count; k++)

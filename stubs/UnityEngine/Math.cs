@@ -72,11 +72,7 @@ namespace UnityEngine
 			return current + toward * (maxDistanceDelta / distance);
 		}
 
-		/// <summary>
-		/// Positions here are offsets from the origin; the game uses it as an easing between two
-		/// points, so it is taken as a clamped straight interpolation.
-		/// </summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
 			return a + (b - a) * t;

@@ -132,19 +132,19 @@ public class MathCore : MonoBehaviour
         for( i = 1; i < k.Length; i++ )
         {
             l = k[ i ].Split( '|' );
-            int frX, frY, scX, scY, fr ,be;
+            int frX, frY, scX, scY, firstNumber, secondNumber;
             frX = int.Parse( l[ 0 ] );
             frY = int.Parse( l[ 1 ] );
             scX = int.Parse( l[ 2 ] );
             scY = int.Parse( l[ 3 ] );
 
-            fr = int.Parse( l[ 4 ] );
-            be = int.Parse( l[ 5 ] );
+            firstNumber = int.Parse( l[ 4 ] );
+            secondNumber = int.Parse( l[ 5 ] );
 
             HistoryCuple historyCuple = new HistoryCuple();
             historyCuple.cuple = new Cuple( frX, frY, scX, scY );
-            historyCuple.FirstNumber = fr;
-            historyCuple.SecondNumber = be;
+            historyCuple.FirstNumber = firstNumber;
+            historyCuple.SecondNumber = secondNumber;
 
             history.ActionsHistory.Add( historyCuple );
         }

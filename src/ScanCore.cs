@@ -253,7 +253,7 @@ public class ScanCore : MonoBehaviour
         bool OK = false;
         // Up to 50 random playouts. If none clears the board, CuplesHints stays empty, but OK is
         // still set and Complete fires with an empty list.
-        for (int i1 = 0; i1 < 50; i1++)
+        for (int i = 0; i < 50; i++)
         {
             int countRewrite = DeepScanHint;
             tempHints.Clear();
@@ -331,12 +331,12 @@ public class ScanCore : MonoBehaviour
     {
         List<List<int>> Return = new List<List<int>>();
         // Deep copy: each row is a new list, so edits to the result never reach the source rows.
-        int kkk = 0;
+        int row = 0;
         foreach (List<int> item in CopyMatrix)
         {
             Return.Add(new List<int>());
-            Return[kkk].AddRange(item);
-            kkk++;
+            Return[row].AddRange(item);
+            row++;
         }
         return Return;
     }

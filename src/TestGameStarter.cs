@@ -95,8 +95,8 @@ public class TestGameStarter : MonoBehaviour {
 				SurvivalLevel.Level = PlayerPrefs.GetInt ("SurvivalLevel");
 				Load();
 
-				int have = PlayerPrefs.GetInt("Train", 0);
-				string zaza = PlayerPrefs.GetString("TaskSave", string.Empty);
+				int trainDone = PlayerPrefs.GetInt("Train", 0);
+				string taskSave = PlayerPrefs.GetString("TaskSave", string.Empty);
 				var language = PlayerPrefs.GetString("language", string.Empty);
 	
 				// DeleteAll wipes every key, so the tutorial flag, task save and language are read
@@ -105,8 +105,8 @@ public class TestGameStarter : MonoBehaviour {
 				PlayerPrefs.DeleteAll();
 				PlayerPrefs.Save();
 		
-				PlayerPrefs.SetInt("Train", have);
-				PlayerPrefs.SetString("TaskSave", zaza);
+				PlayerPrefs.SetInt("Train", trainDone);
+				PlayerPrefs.SetString("TaskSave", taskSave);
 				PlayerPrefs.SetString("language", language);
 
 				PlayerPrefs.Save();
@@ -145,8 +145,8 @@ public class TestGameStarter : MonoBehaviour {
 			Clock.Pause(true);
 			SaveAndLoad.LevelComplete(CurrentLevelToLoad);
 				SaveAndLoad.Save ();
-			GameObject cel = GameObject.Find ("Level_" + CurrentLevelToLoad);
-			cel.GetComponent<Switcher> ().Switch (true);
+			GameObject level = GameObject.Find ("Level_" + CurrentLevelToLoad);
+			level.GetComponent<Switcher> ().Switch (true);
 			
 		}
 		if (mode == PlayMode.Surival) 
@@ -409,12 +409,12 @@ public class TestGameStarter : MonoBehaviour {
 		for (int i = 2; i < first.Length; i++)
 		{
 			string[] second = first[i].Split('|');
-			int firsNum, firsSecond, firdh, dh;
-			firsNum = int.Parse (second [0]);
-			firsSecond = int.Parse (second [1]);
-			firdh = int.Parse (second [2]);
-			dh = int.Parse (second [3]);
-			Cuple ch = new Cuple (firsNum, firsSecond, firdh, dh);
+			int x1, y1, x2, y2;
+			x1 = int.Parse (second [0]);
+			y1 = int.Parse (second [1]);
+			x2 = int.Parse (second [2]);
+			y2 = int.Parse (second [3]);
+			Cuple ch = new Cuple (x1, y1, x2, y2);
 			ret.Hints.Add (ch);
 		}
 

@@ -32,8 +32,8 @@ public class Clock : MonoBehaviour
         UserInput.TakeHint += StartClock;
         TestGameStarter.starter += TestGameStarter_starter;
 
-        StartHour = new Quaternion(Hour.rotation.x, Hour.rotation.y, Hour.rotation.z, Hour.rotation.w);
-        StartMin = new Quaternion(Min.rotation.x, Min.rotation.y, Min.rotation.z, Min.rotation.w);
+        StartHour = Hour.rotation;
+        StartMin = Min.rotation;
         // With the hands unrotated these equal the start rotations, so Update has nothing to turn
         // toward at first.
         EndMin = Quaternion.Euler(new Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z));
@@ -55,8 +55,8 @@ public class Clock : MonoBehaviour
             Min.rotation = StartMin;
             Hour.rotation = StartHour;
 
-            EndMin = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z));
-            EndHour = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(StartHour.eulerAngles.x, StartHour.eulerAngles.y, Hour.rotation.eulerAngles.z));
+            EndMin = Quaternion.Euler(new Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z));
+            EndHour = Quaternion.Euler(new Vector3(StartHour.eulerAngles.x, StartHour.eulerAngles.y, Hour.rotation.eulerAngles.z));
             TimerStarts = false;
             timer = 60;
             tik = 1.0f;
@@ -78,8 +78,8 @@ public class Clock : MonoBehaviour
         Min.rotation = StartMin;
         Hour.rotation = StartHour;
 
-        EndMin = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z));
-        EndHour = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(StartHour.eulerAngles.x, StartHour.eulerAngles.y, Hour.rotation.eulerAngles.z));
+        EndMin = Quaternion.Euler(new Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z));
+        EndHour = Quaternion.Euler(new Vector3(StartHour.eulerAngles.x, StartHour.eulerAngles.y, Hour.rotation.eulerAngles.z));
         TimerStarts = true;
         timer = 60;
         tik = 1.0f;
@@ -91,7 +91,7 @@ public class Clock : MonoBehaviour
     {
         if (TimerStarts && !pause)
         {
-            tik -= UnityEngine.Time.deltaTime;
+            tik -= Time.deltaTime;
             if (tik < 0)
             {
                 timer -= 1;
@@ -100,13 +100,13 @@ public class Clock : MonoBehaviour
                 tik = 1 + tik;
                 // Each target builds on the hand's current angle; 60 ticks of 6 degrees make one
                 // full turn of the minute hand.
-                EndMin = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z - 6));
-                EndHour = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(StartHour.eulerAngles.x, StartHour.eulerAngles.y, Hour.rotation.eulerAngles.z - 0.75f));
+                EndMin = Quaternion.Euler(new Vector3(StartMin.eulerAngles.x, StartMin.eulerAngles.y, Min.rotation.eulerAngles.z - 6));
+                EndHour = Quaternion.Euler(new Vector3(StartHour.eulerAngles.x, StartHour.eulerAngles.y, Hour.rotation.eulerAngles.z - 0.75f));
             }
-            Min.rotation = UnityEngine.Quaternion.Lerp(Min.rotation, EndMin, UnityEngine.Time.deltaTime * 30);
+            Min.rotation = Quaternion.Lerp(Min.rotation, EndMin, Time.deltaTime * 30);
             // Factors of 30 and 1000 turn the minute hand smoothly while the hour hand jumps
             // almost at once.
-            Hour.rotation = UnityEngine.Quaternion.Lerp(Hour.rotation, EndHour, UnityEngine.Time.deltaTime * 1000);
+            Hour.rotation = Quaternion.Lerp(Hour.rotation, EndHour, Time.deltaTime * 1000);
             // timer only falls by whole steps from 60, so it reaches exactly 0.
             if (timer == 0)
             {
@@ -120,7 +120,7 @@ public class Clock : MonoBehaviour
         }
         if (RingTimer > 0)
         {
-            RingTimer -= UnityEngine.Time.deltaTime;
+            RingTimer -= Time.deltaTime;
             if (!ClockAni.isPlaying)
             {
                 ClockAni.Play();

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class CounterRewrite : MonoBehaviour
 {
-    public CounterRewrite()
-    {
-    }
-
     private void Awake()
     {
         Debug.Log("ddddd");

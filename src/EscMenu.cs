@@ -1,6 +1,4 @@
-using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// Pause menu; the buttons can be shown while their input is held off.
@@ -12,10 +10,6 @@ public class EscMenu : MonoBehaviour
     public Transform Back;
     private tk2dButton Mb;
     private tk2dButton Rb;
-
-    public EscMenu()
-    {
-    }
 
     private void Awake()
     {

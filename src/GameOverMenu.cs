@@ -13,10 +13,6 @@ public class GameOverMenu : MonoBehaviour
     private tk2dButton Mb;
     private tk2dButton Rb;
 
-    public GameOverMenu()
-    {
-    }
-
     private void Awake()
     {
         // The Back object has no button handled here, so its input is never disabled by

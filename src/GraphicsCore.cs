@@ -298,7 +298,7 @@ public class GraphicsCore : MonoBehaviour {
 			while (ActionQuare.Count > 0) {//完成动画表所备动画
 				switch (AnimationQuare [0]) {
 				case "Del":
-					(ActionQuare [0] as System.Action<int>).Invoke ((int)ActionQuare [1]);
+					(ActionQuare [0] as Action<int>).Invoke ((int)ActionQuare [1]);
 					ActionQuare.RemoveRange (0, 2);
 					break;
 
@@ -306,7 +306,7 @@ public class GraphicsCore : MonoBehaviour {
 					if (AnimationQuare.Count > 1 && AnimationQuare [1] == "Del") {
 						timer = 0.6f;
 					}
-					(ActionQuare [0] as System.Action<Cuple, bool>).Invoke (ActionQuare [1] as Cuple, (bool)ActionQuare [2]);
+					(ActionQuare [0] as Action<Cuple, bool>).Invoke (ActionQuare [1] as Cuple, (bool)ActionQuare [2]);
 					ActionQuare.RemoveRange (0, 3);
 					break;
 				}
@@ -321,7 +321,7 @@ public class GraphicsCore : MonoBehaviour {
 
 					switch (AnimationQuare [0]) {
 					case "Del":
-						(ActionQuare [0] as System.Action<int>).Invoke ((int)ActionQuare [1]);
+						(ActionQuare [0] as Action<int>).Invoke ((int)ActionQuare [1]);
 						ActionQuare.RemoveRange (0, 2);
 						AudioCore.Play("DelLine");
 						break;
@@ -332,7 +332,7 @@ public class GraphicsCore : MonoBehaviour {
 						if (AnimationQuare.Count > 1 && AnimationQuare [1] == "Del") {//特别设计的中断延迟
 							timer = 0.6f;
 						}
-						(ActionQuare [0] as System.Action<Cuple, bool>).Invoke (ActionQuare [1] as Cuple, (bool)ActionQuare [2]);
+						(ActionQuare [0] as Action<Cuple, bool>).Invoke (ActionQuare [1] as Cuple, (bool)ActionQuare [2]);
 
 						if((bool)ActionQuare[2])
 							AudioCore.Play("StrikeOut");

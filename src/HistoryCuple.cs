@@ -6,7 +6,4 @@ public class HistoryCuple
 	public Cuple cuple;
 	public int FirstNumber;
 	public int SecondNumber;
-	public HistoryCuple()
-	{
-	}
 }

@@ -290,10 +290,10 @@ public class LocalizationCore : MonoBehaviour {
 			case Language.En:
 				// The instance is spawned at the world origin with no parent, so the prefab's own
 				// setup decides where it appears.
-				GameObject go = Instantiate(LocalizationSprite[0], Vector3.zero, LocalizationSprite[0].transform.rotation) as GameObject;
+				Instantiate(LocalizationSprite[0], Vector3.zero, LocalizationSprite[0].transform.rotation);
 				break;
 			case Language.Ru:
-				GameObject go1 = Instantiate(LocalizationSprite[1], Vector3.zero, LocalizationSprite[0].transform.rotation) as GameObject;
+				Instantiate(LocalizationSprite[1], Vector3.zero, LocalizationSprite[0].transform.rotation);
 				break;
 		}
 	}

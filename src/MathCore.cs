@@ -74,7 +74,7 @@ public class MathCore : MonoBehaviour
         string[] l;
         // Save format: the first '/'-separated part is the map, one character per cell, with '-'
         // for struck. Each later part is one history entry, "x1|y1|x2|y2|first|second".
-        k =((string)PlayerPrefs.GetString("MathCore")).Split('/');
+        k = PlayerPrefs.GetString("MathCore").Split('/');
         
         MapGame.Clear();
         MapGame.Add(new List<int>());
@@ -196,7 +196,7 @@ public class MathCore : MonoBehaviour
 		for(int i =0; i < handler.BeginMap.Count; i++)
         {
             MapGame.Add( new List< int >() );
-            MapGame[ i ].AddRange( ( List< int > )handler.BeginMap[ i ] );
+            MapGame[ i ].AddRange( handler.BeginMap[ i ] );
         }
             
 		TurnLeft = handler.CountTry;
@@ -743,7 +743,7 @@ public class Prompter : MonoBehaviour
             Cuple cup = new Cuple( a, b, c, d );
             Road.Add( cup );
         }
-        Validate = PlayerPrefs.GetInt( "PrompterValidate" ) == 1 ? true : false;
+        Validate = PlayerPrefs.GetInt( "PrompterValidate" ) == 1;
         Moves = PlayerPrefs.GetInt( "PrompterMoves" );
     }
 

@@ -7,10 +7,6 @@ public class NextLevelSurvival : MonoBehaviour
 
     public tk2dTextMesh text;
 
-    public NextLevelSurvival()
-    {
-    }
-
     private void Awake()
     {
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 
@@ -73,7 +72,7 @@ public class ScanCore : MonoBehaviour
         // A search still running is stopped first, and a result not yet handed on is dropped, so
         // only the new worker fills CuplesHints.
         if (t != null)
-            if (t.ThreadState != System.Threading.ThreadState.Stopped)
+            if (t.ThreadState != ThreadState.Stopped)
             {
                 t.Abort();
                 t.Join();

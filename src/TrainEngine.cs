@@ -238,8 +238,8 @@ public class TrainEngine : MonoBehaviour
         // 1–9.
         for (int i = 1; i < 10; i++)
         {
-            MapGame[0].Add(UnityEngine.Random.Range(1, 10));
-            MapGame[1].Add(UnityEngine.Random.Range(1, 10));
+            MapGame[0].Add(Random.Range(1, 10));
+            MapGame[1].Add(Random.Range(1, 10));
         }
 
         for (int j = 0; j < CellPicture.Count; j++)
@@ -276,8 +276,8 @@ public class TrainEngine : MonoBehaviour
 
         for (int i = 1; i < 10; i++)
         {
-            MapGame[0].Add(UnityEngine.Random.Range(1, 10));
-            MapGame[1].Add(UnityEngine.Random.Range(1, 10));
+            MapGame[0].Add(Random.Range(1, 10));
+            MapGame[1].Add(Random.Range(1, 10));
         }
 
         for (int j = 0; j < CellPicture.Count; j++)

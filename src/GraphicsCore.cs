@@ -9,16 +9,16 @@ using Random = UnityEngine.Random;
 /// animation finishes before the next starts.
 /// </summary>
 public class GraphicsCore : MonoBehaviour {
-	private const float DEPTH = 4f;							/// <summary>场景深度</summary>
-	public static List<List<Vector3>> PositionsCell;		/// <summary>储存每个单元格的正确坐标</summary>
-	public Transform NumberPicture;							/// <summary>预制体单元格</summary>
+	private const float DEPTH = 4f;							// 场景深度
+	public static List<List<Vector3>> PositionsCell;		// 储存每个单元格的正确坐标
+	public Transform NumberPicture;							// 预制体单元格
 	public SelectFrame SelectFrame;
 	public PromterSelecter SelectHint;
 	public DragonFly dragonfly;
 
 	public Transform StrikeOutCellStatic;
 
-	List<List<GameObject>> GraphicsMap;	 					/// <summary>单元格的对象组</summary>
+	List<List<GameObject>> GraphicsMap;	 					// 单元格的对象组
 
 	/// <summary>
 	/// 动画表，由一个动画数组和一个目标物体数组组成。
@@ -31,7 +31,7 @@ public class GraphicsCore : MonoBehaviour {
 	/// </summary>
 	List<string> AnimationQuare;
 
-	float timer = 0f;				/// <summary>动画计时器，=0时禁用控制</summary>
+	float timer = 0f;				// 动画计时器，=0时禁用控制
 	bool GameEnd = false;
 	bool pause = false;
 	void Awake(){

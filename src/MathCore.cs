@@ -261,7 +261,7 @@ public class MathCore : MonoBehaviour
     public static int GetLenghtMap()
     {
         // Returns the zero-based index of the last cell in reading order, with 9 cells per full
-        // row; 3 rows with 4 cells in the last give 2*9+3 = 5. Throws if the map has no rows.
+        // row; 3 rows with 4 cells in the last give 2*9+3 = 21. Throws if the map has no rows.
         return (MapGame.Count- 1)*9 + MapGame[MapGame.Count-1].Count-1;
     }
 

@@ -65,8 +65,11 @@ public class SurvivalTests
 			int left = board.SelectMany(r => r).Count(v => v != -1);
 			game.Send("tap Pen");
 			Assert.Equal(18 + left, game.Board().Sum(r => r.Count));
-			game.Send("tap Hint", "wait 1");
-			Assert.Equal(2, game.Screen.Count(ch => ch == '{'));
+			// Off the path a search runs; a board it can't clear makes the star shine on Undo.
+			string screen = game.Send("tap Hint");
+			for (int i = 0; i < 8 && screen.Count(ch => ch == '{') < 2 && !screen.Contains("Star  ("); i++)
+				screen = game.Send("wait 0.25");
+			Assert.True(screen.Count(ch => ch == '{') == 2 || screen.Contains("Star  ("), screen);
 			Assert.Contains("dimmed", game.Line("UserInput/Undo"));
 		}
 	}

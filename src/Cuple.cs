@@ -27,9 +27,8 @@ public class Cuple
 	
 	public override string ToString()
 	{
-		string Temp = "F: " + FirstPoint.X + "-" + FirstPoint.Y + "   S: " +
+		return "F: " + FirstPoint.X + "-" + FirstPoint.Y + "   S: " +
 			SecondPoint.X + "-" +SecondPoint.Y;
-		return Temp;
 	}
 	public bool Equals(Cuple cup)
 	{

@@ -211,8 +211,7 @@ public class TestGameStarter : MonoBehaviour {
         if (mode == PlayMode.Story)
         {
             Clock.Pause(false);
-            MissionHandler har = LibraryMissions.GetMission(CurrentLevelToLoad);
-            starter(har);
+            starter(LibraryMissions.GetMission(CurrentLevelToLoad));
         }
 
 		if (mode == PlayMode.Surival) 
